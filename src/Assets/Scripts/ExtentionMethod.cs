@@ -13,4 +13,17 @@ namespace HyperCasual
             return mi.GetCustomAttributes(typeof(T), inherit).Any();
         }
     }
+
+    public static class RectTransformExtensions
+    {
+        public static float GetWidth(this RectTransform rectTransform)
+        {
+            return rectTransform.rect.width;
+        }
+
+        public static float GetHeight(this RectTransform rectTransform)
+        {
+            return rectTransform.rect.height;
+        }
+    }
 }

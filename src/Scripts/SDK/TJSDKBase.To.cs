@@ -220,7 +220,7 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
     #endregion
     #region IOSAD
 
-    public void ShowIOSBanner(BelviNia.TJIOS.CallBackInfo cb=null) {
+    public void ShowIOSBanner(BelviNia.Tools.CallbackInfo cb=null) {
         BelviNia.TJIOS.TJHeyzap.Instance.ShowBanner(cb);
     }
 
@@ -240,7 +240,7 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
         return BelviNia.TJIOS.TJHeyzap.Instance.IsIncentivizedReady();
     }
 
-    public void ShowIncentivized(BelviNia.TJIOS.CallBackInfo cb) {
+    public void ShowIncentivized(BelviNia.Tools.CallbackInfo cb) {
         BelviNia.TJIOS.TJHeyzap.Instance.ShowIncentivized(cb);
     }
 
@@ -248,7 +248,7 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
         return BelviNia.TJIOS.TJHeyzap.Instance.IsInterstitialReady();
     }
 
-    public void ShowInterstitial(BelviNia.TJIOS.CallBackInfo cb) {
+    public void ShowInterstitial(BelviNia.Tools.CallbackInfo cb) {
         BelviNia.TJIOS.TJHeyzap.Instance.ShowInterstitial(cb);
     }
 
@@ -504,7 +504,7 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
         return false;
     }
 
-    protected void ShowBanner(Action<bool> act=null, BelviNia.TJIOS.CallBackInfo cb=null) {
+    protected void ShowBanner(Action<bool> act=null, BelviNia.Tools.CallbackInfo cb=null) {
         if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor) {
         }
     }
@@ -528,15 +528,15 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
         return false;
     }
 
-    protected void ShowInsert(Action<bool> act = null, BelviNia.TJIOS.CallBackInfo cb=null) {
+    protected void ShowInsert(Action<bool> act = null, BelviNia.Tools.CallbackInfo cb=null) {
         
     }
 
-    protected void ShowIncentInsert(Action<bool> act = null, BelviNia.TJIOS.CallBackInfo cb = null) {
+    protected void ShowIncentInsert(Action<bool> act = null, BelviNia.Tools.CallbackInfo cb = null) {
         
     }
 
-    protected void ShowInsert(Type type, Action<bool> act = null, BelviNia.TJIOS.CallBackInfo cb=null) {
+    protected void ShowInsert(Type type, Action<bool> act = null, BelviNia.Tools.CallbackInfo cb=null) {
         
     }
     #endregion
@@ -546,7 +546,7 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
         return false;
     }
 
-    protected void ShowIncent(Action<bool> act=null, BelviNia.TJIOS.CallBackInfo cb=null) {
+    protected void ShowIncent(Action<bool> act=null, BelviNia.Tools.CallbackInfo cb=null) {
         
     }
     #endregion
@@ -556,7 +556,7 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
         return false;
     }
 
-    protected void ShowSplash(Action<bool> act = null, BelviNia.TJIOS.CallBackInfo cb=null) {
+    protected void ShowSplash(Action<bool> act = null, BelviNia.Tools.CallbackInfo cb=null) {
         
     }
 

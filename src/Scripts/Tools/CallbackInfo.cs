@@ -6,10 +6,12 @@ namespace BelviNia.Tools
     /// <summary>
     /// 回调管理，可以有多个回调事件。可以在回调时统一删除
     /// </summary>
-    public class CallbackInfo
+    public class CallbackInfo : IEnumerable
     {
         private Hashtable callbacks = new Hashtable();//没有参数回调
         private Hashtable callbacks1 = new Hashtable();//带参数回调
+
+        public IEnumerator GetEnumerator() => callbacks.GetEnumerator();
 
         public System.Action Get(object key)
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using TJ.DevKit;
+using VELMENEX.DevKit;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -146,11 +146,11 @@ public class ResultUI : MonoBehaviour
                 extraAd = false,
                 cbi =
                 {
-                    { TJ.DevKit.EventType.发放奖励, new Action(() => {
+                    { VELMENEX.DevKit.EventType.发放奖励, new Action(() => {
                         StateManager.Instance.ShiftTo(StateManager.RouletteUI);
                         ScoreManager.Instance.AddExtExp(2);
                     }) },
-                    { TJ.DevKit.EventType.不发奖励, new Action(() => {
+                    { VELMENEX.DevKit.EventType.不发奖励, new Action(() => {
                         TJSDKBase.Instance.ShowToast("广告展示失败");
                     }) }
                 }

@@ -8,7 +8,7 @@ using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TitleSkin : MonoBehaviour
+public class TitleSkin : SkinUI
 {
     [SerializeField]
     private Transform SkinSelectButtonPrefab;
@@ -107,7 +107,7 @@ public class TitleSkin : MonoBehaviour
         {
             var currentSkin = SettingsObject<HyperCasual.User.SkinManager>.Instance.GetSelectedSkin("Character");
             currentIndex = skinDataList.FindIndex(d => d.skin == currentSkin);
-            OnClickSelectSekinButton();
+            OnClickSelectSekinButton(false);
         });
 
 
@@ -276,13 +276,13 @@ public class TitleSkin : MonoBehaviour
     /// <summary>
     /// Skin1ボタンが押されたときの処理
     /// </summary>
-    public void OnClickSelectSekinButton() {
+    public void OnClickSelectSekinButton(bool backToTitle = true) {
         Model skinPrefab = skinDataList[currentIndex].skinData.SkinPrefab;
         Model skinObj = Instantiate(skinPrefab);
         SkinManager.Instance.ChangeSkin(skinObj, selectedColor);
         UpdateSkinUIFromStatus();
         SkinManager.Instance.SelectSkin(skinDataList[currentIndex].skin, selectedColor);
-        StateManager.Instance.ShiftTo(StateManager.Title);
+        if (backToTitle) StateManager.Instance.ShiftTo(StateManager.Title);
     }
 
     public SkinUI.SkinUIData GetSkinFromAchievement(HyperCasual.User.AchievementSystem.Achievement achievement)

@@ -7,7 +7,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TitleUI : SingletonMonoBehaviour<TitleUI>
+public class TitleUI : BelviNia.TJIOS.MonoSingleton<TitleUI>
 {
     public GameObject soundOn;
     public GameObject soundOff;
