@@ -13,6 +13,7 @@ public static class Host
     internal static readonly List<Object> doomed = new List<Object>();
 
     public static event Action FrameEnd;
+    public static IReadOnlyList<GameObject> Objects => GameObject.all;
 
     // One frame: pending Starts, Updates, coroutines, FrameEnd, then the destroys asked for.
     public static void Frame(float dt = 1 / 30f)
