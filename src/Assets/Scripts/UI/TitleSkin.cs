@@ -172,7 +172,7 @@ public class TitleSkin : SkinUI
 
         Color colorbase = (skinDataList[currentIndex]
             ).color;
-        selectedColor = SkinManager.Instance.GetSelectedColor(colorbase);
+        selectedColor = skinDataList[currentIndex].color = SkinManager.Instance.GetSelectedColor(colorbase);
     }
 
     void Fresh()
@@ -282,7 +282,10 @@ public class TitleSkin : SkinUI
         SkinManager.Instance.ChangeSkin(skinObj, selectedColor);
         UpdateSkinUIFromStatus();
         SkinManager.Instance.SelectSkin(skinDataList[currentIndex].skin, selectedColor);
-        if (backToTitle) StateManager.Instance.ShiftTo(StateManager.Title);
+        if (backToTitle)
+        {
+            StateManager.Instance.ShiftTo(StateManager.Title);
+        }
     }
 
     public SkinUI.SkinUIData GetSkinFromAchievement(HyperCasual.User.AchievementSystem.Achievement achievement)

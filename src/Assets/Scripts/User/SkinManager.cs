@@ -5,21 +5,8 @@ using UnityEngine;
 
 namespace HyperCasual.User
 {
-    public class SettingsObject<T> where T : class, new()
+    public class SettingsObject<T> : BelviNia.TJIOS.Singleton<T> where T : class, new()
     {
-        private static T instance;
-
-        public static T Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new T();
-                }
-                return instance;
-            }
-        }
     }
 
     public class SkinManager : SettingsObject<SkinManager>
