@@ -233,9 +233,7 @@ public class Session
     static GameObject Root(GameObject go) => go.transform.parent == null ? go : Root(go.transform.parent.gameObject);
     IEnumerable<GameObject> Scene() => Host.Objects.ToArray().Where(g => Root(g) != assets);
 
-    // The engine stand-in has no GetComponents: read its component list, as the editor lists it.
-    static List<Component> Comps(GameObject go) =>
-        go == null ? new List<Component>() : (List<Component>)typeof(GameObject).GetField("comps", All).GetValue(go);
+    static Component[] Comps(GameObject go) => go == null ? new Component[0] : go.GetComponents(typeof(Component));
 
     // A button or field that a finger can use now (shown and interactable), else a note.
     T Use<T>(string name) where T : Selectable
@@ -391,14 +389,14 @@ public class Session
                 Say(Path(go) + ": " + go.transform.childCount + " cells " + grid.cellSize);
             if (go.GetComponent<Button>() is Button b)
             {
-                var marks = on.Where(c => c.transform.parent == go.transform && Comps(c).Count == 1).Select(c => c.name);
+                var marks = on.Where(c => c.transform.parent == go.transform && Comps(c).Length == 1).Select(c => c.name);
                 int index = Enumerable.Range(0, p.childCount).First(i => p.GetChild(i) == go.transform);
                 string label = Enumerable.Range(0, p.childCount).Count(i => p.GetChild(i).name == go.name) > 1 ? p.name + "/" + index : go.name;
                 buttons.Add(label + (b.interactable ? "" : "(off)") + (marks.Any() ? "[" + string.Join(",", marks) + "]" : ""));
             }
             if (go.name is "Finger" or "Trail" or "RescueArm")
                 world.Add(go.name + " at " + go.transform.position);
-            else if (p != null && Comps(go).Count == 1 && p.GetComponent<Button>() == null)
+            else if (p != null && Comps(go).Length == 1 && p.GetComponent<Button>() == null)
                 open.Add(go.name);
         }
         Say("buttons: " + string.Join(" ", buttons));

@@ -18,16 +18,6 @@ namespace LitJson
         {
             get { return element.EnumerateObject().Select(p => p.Name).ToList(); }
         }
-
-        public JsonData this[string key]
-        {
-            get { return new JsonData(element.GetProperty(key)); }
-        }
-
-        public override string ToString()
-        {
-            return element.ValueKind == JsonValueKind.String ? element.GetString() : element.GetRawText();
-        }
     }
 
     public static class JsonMapper

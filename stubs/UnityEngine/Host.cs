@@ -7,7 +7,7 @@ namespace UnityEngine;
 public static class Host
 {
     public static readonly List<string> Log = new List<string>();
-    public static bool Echo, Quitting;
+    public static bool Quitting;
     public static string PrefsPath = "playerprefs.json";
     internal static readonly List<Coroutine> routines = new List<Coroutine>();
     internal static readonly List<Object> doomed = new List<Object>();
@@ -84,13 +84,6 @@ public static class Host
         Application.streamingAssetsPath = null;
         PlayerPrefs.data = null;
     }
-
-    internal static void Write(string line)
-    {
-        Log.Add(line);
-        if (Echo)
-            Console.WriteLine(line);
-    }
 }
 
 public static class Time
@@ -122,8 +115,7 @@ public static class Input
 
 public static class Debug
 {
-    public static void Log(object message) => Host.Write(message?.ToString() ?? "Null");
-    public static void LogWarning(object message) => Log(message);
+    public static void Log(object message) => Host.Log.Add(message?.ToString() ?? "Null");
     public static void LogError(object message) => Log(message);
-    public static void LogException(Exception e) => Host.Write(e.Message);
+    public static void LogException(Exception e) => Host.Log.Add(e.Message);
 }

@@ -9,12 +9,6 @@ public struct Vector2
 
     public Vector2(float x, float y) => (this.x, this.y) = (x, y);
 
-    public static Vector2 zero => new Vector2(0, 0);
-    public static Vector2 one => new Vector2(1, 1);
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-    public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => a * d;
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     public override string ToString() => $"({x:F2}, {y:F2})";
@@ -32,7 +26,6 @@ public struct Vector3
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
@@ -41,7 +34,6 @@ public struct Quaternion
 {
     public Vector3 eulerAngles { get; set; }
 
-    public static Quaternion identity => new Quaternion();
     public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
     public static Quaternion Euler(Vector3 e) => new Quaternion { eulerAngles = e };
 }
@@ -53,13 +45,11 @@ public struct Color
     public Color(float r, float g, float b, float a = 1) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
 
     public static Color white => new Color(1, 1, 1);
-    public static Color black => new Color(0, 0, 0);
     public static Color red => new Color(1, 0, 0);
     public static Color green => new Color(0, 1, 0);
     public static Color blue => new Color(0, 0, 1);
     public static Color yellow => new Color(1, 0.92f, 0.016f);
     public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-    public static Color clear => new Color(0, 0, 0, 0);
     public static bool operator ==(Color x, Color y) => (x.r, x.g, x.b, x.a) == (y.r, y.g, y.b, y.a);
     public static bool operator !=(Color x, Color y) => !(x == y);
     public override bool Equals(object o) => o is Color c && this == c;
@@ -79,24 +69,18 @@ public static class Mathf
     public const float PI = (float)Math.PI;
     public static float Sin(float f) => (float)Math.Sin(f);
     public static float Abs(float f) => Math.Abs(f);
-    public static float Min(float a, float b) => Math.Min(a, b);
     public static int Min(int a, int b) => Math.Min(a, b);
-    public static float Max(float a, float b) => Math.Max(a, b);
     public static int Max(int a, int b) => Math.Max(a, b);
     public static float Clamp(float v, float min, float max) => Math.Min(Math.Max(v, min), max);
     public static int Clamp(int v, int min, int max) => Math.Min(Math.Max(v, min), max);
     public static float Clamp01(float v) => Clamp(v, 0, 1);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
 }
 
 public static class Random
 {
     private static System.Random rng = new System.Random();
 
-    public static void InitState(int seed) => rng = new System.Random(seed);
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-    public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     public static int RandomRange(int min, int max) => Range(min, max);
 }

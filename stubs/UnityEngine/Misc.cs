@@ -32,12 +32,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Set(key, 's', value);
         public static bool HasKey(string key) => Data.ContainsKey(key);
 
-        public static void DeleteKey(string key)
-        {
-            Data.Remove(key);
-            Save();
-        }
-
         public static void Save() => File.WriteAllText(Host.PrefsPath, JsonSerializer.Serialize(Data));
     }
 
@@ -77,17 +71,11 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Sprite()
-        {
-        }
-
         public Sprite(string name) => this.name = name;
     }
 
     public class Animator : Behaviour
     {
-        public void SetTrigger(string name) { }
-        public void Play(string stateName) { }
     }
 
     public class TrailRenderer : Component

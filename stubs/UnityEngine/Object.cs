@@ -95,7 +95,7 @@ public class GameObject : Object
 
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
     public Component GetComponent(Type type) => comps.Find(type.IsInstanceOfType);
-    public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)Engine.InChildren(this, typeof(T), includeInactive);
+    public Component[] GetComponents(Type type) => comps.FindAll(type.IsInstanceOfType).ToArray();
 
     public void SetActive(bool value)
     {
@@ -116,7 +116,6 @@ public class Component : Object
 
     public T GetComponent<T>() => gameObject.GetComponent<T>();
     public Component GetComponent(Type type) => gameObject.GetComponent(type);
-    public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 }
 
 public class Behaviour : Component
@@ -155,7 +154,6 @@ public class MonoBehaviour : Behaviour
         return co;
     }
 
-    public void StopCoroutine(Coroutine co) => Host.routines.Remove(co);
     public void StopAllCoroutines() => Host.routines.RemoveAll(co => ReferenceEquals(co.owner, this));
 }
 
@@ -309,16 +307,6 @@ internal static class Engine
         }
         go.destroyed = true;
         GameObject.all.Remove(go);
-    }
-
-    internal static Component InChildren(GameObject go, Type type, bool includeInactive)
-    {
-        if (!includeInactive && !go.activeInHierarchy)
-            return null;
-        Component c = go.GetComponent(type);
-        foreach (Transform ch in go.transform.children)
-            c = c ?? InChildren(ch.gameObject, type, includeInactive);
-        return c;
     }
 
     // Copies the whole tree, re-points references inside it, then activates the copy (Awake, OnEnable).

@@ -33,7 +33,7 @@ namespace BelviNia.Tools
     {
         private const string PrefKey = "TJConsoleOpen";
 
-        public bool IsOpen { get; private set; }
+        private bool isOpen;
 
         public static bool CheckOpen()
         {
@@ -42,11 +42,11 @@ namespace BelviNia.Tools
 
         public void OpenConsole()
         {
-            if (IsOpen)
+            if (isOpen)
             {
                 return;
             }
-            IsOpen = true;
+            isOpen = true;
             PlayerPrefs.SetInt(PrefKey, 1);
             PlayerPrefs.Save();
             Debug.Log("[TJConsole] 调试台已打开");

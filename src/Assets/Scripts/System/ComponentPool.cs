@@ -14,11 +14,6 @@ public class ComponentPool<T> where T : Component
         this.parent = parent;
     }
 
-    public int IdleCount
-    {
-        get { return idle.Count; }
-    }
-
     public T Get()
     {
         T item = idle.Count > 0 ? idle.Pop() : Object.Instantiate(prefab, parent);
