@@ -8,16 +8,14 @@ using Xunit;
 public class MatchTests
 {
     static List<string> Rivals() => Host.Objects.Select(g => g.GetComponent<BallHolderController>()).Where(b => b != null && b.name != "Player").Select(b => b.name).ToList();
-    static List<string> Run(Session s, params string[] c) => c.SelectMany(s.Run).ToList();
-    static bool On(Session s, string n) => s.Find(n).activeSelf;
 
     // in Game, player 3rd: rival 0 knocked off by the player, the player by rival 1
     static Session Lose(out List<string> r, params string[] args)
     {
         var s = Common.Start(args);
-        Run(s, "click StartButton", "click SkipButton", "wait 4");
+        Common.Do(s, "click StartButton", "click SkipButton", "wait 4");
         r = Rivals();
-        Run(s, $"fall {r[0]} by Player", $"fall Player by {r[1]}");
+        Common.Do(s, $"fall {r[0]} by Player", $"fall Player by {r[1]}");
         return s;
     }
 
@@ -49,11 +47,11 @@ public class MatchTests
         Common.Has(a, $": 4 | {r[0]} | +1");
         Common.Has(a, "OrderHeaderBase: image HeaderImageTop3 RGBA(0.800, 0.500, 0.200");
         Common.Lacks(a, "rankText");
-        a = Run(s, "wait 3", "show");
+        a = Common.Do(s, "wait 3", "show");
         Common.Has(a, "rankText: 等级 0  4/20");
         Common.Has(a, "buttons: ContinueButton RewardRouletteButton");
         s = Lose(out r, "--channel", "huawei", "--ads", "off");
-        a = Run(s, "wait 3", "show");
+        a = Common.Do(s, "wait 3", "show");
         Common.Has(a, "buttons: ContinueButton");
         Common.Lacks(a, "RewardRouletteButton");
     }
@@ -62,7 +60,7 @@ public class MatchTests
     public void RouletteDoublesExpThroughAd()
     {
         var s = Lose(out _);
-        var a = Run(s, "wait 3", "click RewardRouletteButton");
+        var a = Common.Do(s, "wait 3", "click RewardRouletteButton");
         Common.Has(a, "激励视频广告播放");
         Common.Has(a, "State: RouletteUI");
         Assert.Equal("+8经验", s.Find("ExpText").GetComponent<Text>().text);
@@ -73,7 +71,7 @@ public class MatchTests
     public void ContinueBackToTitleWithInterstitial()
     {
         var s = Lose(out _);
-        var a = Run(s, "wait 3", "click ContinueButton");
+        var a = Common.Do(s, "wait 3", "click ContinueButton");
         Common.Has(a, "State: Title");
         Common.Has(a, "插屏广告展示");
         Assert.Empty(Rivals());
@@ -87,37 +85,37 @@ public class MatchTests
         var s = Common.Start("--channel", "huawei");
         for (int i = 1; i <= 3; i++)
         {
-            Run(s, "click StartButton", "click SkipButton", "wait 4", "fall Player", "wait 3.9");
-            Assert.False(On(s, "panelSec"));
+            Common.Do(s, "click StartButton", "click SkipButton", "wait 4", "fall Player", "wait 3.9");
+            Assert.False(Common.On(s, "panelSec"));
             s.Run("wait 0.2");
-            Assert.Equal(i == 3, On(s, "panelSec"));
+            Assert.Equal(i == 3, Common.On(s, "panelSec"));
             if (i < 3) s.Run("click ContinueButton");
         }
         Assert.StartsWith("info", s.Find("infoImage").GetComponent<Image>().sprite.name);
         s.Run("click panelSec/Rate");
         Assert.Equal(3, s.Find("Player").GetComponent<BallHolderController>().LifeCount);
-        Assert.False(On(s, "panelSec"));
+        Assert.False(Common.On(s, "panelSec"));
         count.SetValue(null, 2);
         s = Common.Start();
-        Run(s, "click StartButton", "click SkipButton", "wait 4", "fall Player", "wait 4.1");
-        Assert.True(On(s, "panel"));
+        Common.Do(s, "click StartButton", "click SkipButton", "wait 4", "fall Player", "wait 4.1");
+        Assert.True(Common.On(s, "panel"));
         s.Run("click panel/Cancel");
-        Assert.False(On(s, "panel"));
+        Assert.False(Common.On(s, "panel"));
     }
 
     [Fact] // last standing: 1st, top UI; falling 4th: kill-cam panel, under-4 header; exp rule, Exp kept across games
     public void PlaceDecidesHeaderExpAndKillCam()
     {
         var s = Common.Start("--ads", "off");
-        Run(s, "click StartButton", "wait 4");
+        Common.Do(s, "click StartButton", "wait 4");
         foreach (var n in Rivals()) s.Run($"fall {n} by Player");
         Common.Has(s.Run("show"), "ResultUI: 第 1 名 | +10 | 击杀 : 3");
-        Assert.True(On(s, "UIforTop"));
-        Assert.False(On(s, "UIforUnder2"));
-        var a = Run(s, "wait 3", "click ContinueButton", "click StartButton", "wait 4", "fall Player", "show");
+        Assert.True(Common.On(s, "UIforTop"));
+        Assert.False(Common.On(s, "UIforUnder2"));
+        var a = Common.Do(s, "wait 3", "click ContinueButton", "click StartButton", "wait 4", "fall Player", "show");
         Common.Has(a, "ResultUI: 第 4 名 | +1 | 击杀 : 0");
         Common.Has(a, "OrderHeaderBase: image HeaderImageUnder4 RGBA(0.400, 0.600, 1.000");
-        Assert.True(On(s, "UIforUnder2"));
+        Assert.True(Common.On(s, "UIforUnder2"));
         Assert.Equal(11, s.Get<ScoreManager>().Exp);
     }
 }

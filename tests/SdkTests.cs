@@ -74,8 +74,7 @@ public class SdkTests
     [Fact] // 26
     public void SwipeDownOpensTheConsoleForLaterStarts()
     {
-        string p = Path.GetTempFileName();
-        File.Delete(p);
+        string p = Common.NewPrefs();
         var s = new Session("--prefs", p);
         Common.Has(s.Run("swipe"), "调试台已打开");
         Common.Has(new Session("--prefs", p).Take(), "初始化调试台完成");

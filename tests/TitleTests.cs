@@ -1,12 +1,8 @@
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using Xunit;
 using static Common;
 
 public class TitleTests
 {
-    static List<string> Do(Session s, params string[] cmds) => cmds.SelectMany(s.Run).ToList();
     static string Name(Session s) => s.Get<BallHolderController>().PlayerName;
     static string State => StateManager.Instance.Current.Name;
     const string Banner = "横幅广告展示 标题", Ad = "激励视频广告播放", Back = "send StateManager ShiftTo Back";
@@ -103,8 +99,7 @@ public class TitleTests
     [Fact] // name, lives and sound kept across a restart on the same prefs; with lives: no panel
     public void KeptAcrossRestart()
     {
-        string prefs = Path.GetTempFileName();
-        File.Delete(prefs);
+        string prefs = NewPrefs();
         Do(new Session("--prefs", prefs), "type PlayerNameField Bob", "click PreviousRewardButton", "click SoundButton");
         var s = new Session("--prefs", prefs);
         var l = s.Run("show");
