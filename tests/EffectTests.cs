@@ -65,20 +65,29 @@ public class EffectTests
     {
         var s = Common.Start("--ads", "off");
         var t = s.Get<TrailForPool>();
+        var pool = new ComponentPool<TrailForPool>(t, null);
+        t.Init(5f, s.Find("Player").transform, pool);
         s.Find("Player").transform.position = new Vector3(3, 1, 0);
         s.Run("wait 0.03");
         Assert.Equal(new Vector3(3, 1, 0), t.transform.position);
         s.Run("send Trail CastOffTrail 1");
         s.Run("wait 1.1");
         Assert.False(t.gameObject.activeSelf);
-        t.time = 1;
+        t.time = 1; // in the pool: a match leaves it alone
+        s.Run("click StartButton");
+        s.Run("wait 5");
+        Assert.Equal(1f, t.time);
+        s.Run("fall Player");
+        s.Run("wait 3");
+        s.Run("click ContinueButton");
+        pool.Get().Init(1f, s.Find("Player").transform, pool);
         s.Run("click StartButton");
         s.Run("wait 5");
         Assert.Equal(5f, t.time);
         s.Run("fall Player");
         s.Run("wait 3");
         s.Run("click ContinueButton");
-        Assert.Equal(0f, t.time);
+        Assert.Equal((0f, false), (t.time, t.gameObject.activeSelf));
     }
 
     [Fact] // 21

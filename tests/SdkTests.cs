@@ -92,10 +92,14 @@ public class SdkTests
         c.Add("k", () => throw new System.Exception("boom"));
         c.Add("k", () => n++);
         c.Add<string>("k", x => got = x);
+        c.Add(null, () => n++);
+        c.Add<string>(null, x => got += x);
         c.Run("k");
         c.Run("k", "x");
         c.Run("none");
-        Assert.Equal((2, "x"), (n, got));
+        c.Run(null);
+        c.Run<string>(null, "y");
+        Assert.Equal((3, "xy"), (n, got));
         Common.Has(Host.Log, "boom");
     }
 

@@ -25,7 +25,7 @@ namespace BelviNia.Tools
 
         public void Set(object key, System.Action value)
         {
-            callbacks[key] = value;
+            callbacks[key ?? string.Empty] = value;
         }
 
         public void Add(object key, System.Action value)
@@ -67,7 +67,7 @@ namespace BelviNia.Tools
 
         public void Set<T>(object key, System.Action<T> value)
         {
-            callbacks1[key] = value;
+            callbacks1[key ?? string.Empty] = value;
         }
 
         public void Add<T>(object key, System.Action<T> value)

@@ -14,6 +14,8 @@ public class TrailForPool : MonoBehaviour
 
     bool isFirstStart = true;
 
+    System.IDisposable onResultEnd, onGameStart;
+
     public float startWidth {
         get {
             return trail.startWidth;
@@ -40,7 +42,7 @@ public class TrailForPool : MonoBehaviour
 
         trail = GetComponent<TrailRenderer>();
 
-        StateManager.Result.OnEnd.Subscribe(_ =>
+        onResultEnd = StateManager.Result.OnEnd.Subscribe(_ =>
         {
             trail.time = 0f;
             if (pool != null)
@@ -49,10 +51,16 @@ public class TrailForPool : MonoBehaviour
             }
 
         });
-        StateManager.Game.OnStart.Subscribe(_ =>
+        onGameStart = StateManager.Game.OnStart.Subscribe(_ =>
         {
             trail.time = 5f;
         });
+    }
+
+    private void OnDisable()
+    {
+        onResultEnd.Dispose();
+        onGameStart.Dispose();
     }
 
     void Update()
