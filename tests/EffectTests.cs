@@ -65,9 +65,10 @@ public class EffectTests
     {
         var s = Common.Start("--ads", "off");
         var t = s.Get<TrailForPool>();
+        Transform player = s.Find("Player").transform;
         var pool = new ComponentPool<TrailForPool>(t, null);
-        t.Init(5f, s.Find("Player").transform, pool);
-        s.Find("Player").transform.position = new Vector3(3, 1, 0);
+        t.Init(5f, player, pool);
+        player.position = new Vector3(3, 1, 0);
         s.Run("wait 0.03");
         Assert.Equal(new Vector3(3, 1, 0), t.transform.position);
         s.Run("send Trail CastOffTrail 1");
@@ -80,7 +81,7 @@ public class EffectTests
         s.Run("fall Player");
         s.Run("wait 3");
         s.Run("click ContinueButton");
-        pool.Get().Init(1f, s.Find("Player").transform, pool);
+        pool.Get().Init(1f, player, pool);
         s.Run("click StartButton");
         s.Run("wait 5");
         Assert.Equal(5f, t.time);
