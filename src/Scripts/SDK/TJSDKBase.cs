@@ -589,11 +589,11 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
             }
 
             if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved || Input.GetTouch(2).phase == TouchPhase.Moved || Input.GetTouch(3).phase == TouchPhase.Moved || Input.GetTouch(4).phase == TouchPhase.Moved) {
-                float[] isFingerMoveUp = new float[5];
+                float[] fingerDeltaY = new float[5];
                 for (int i = 0; i < oldPosition.Length; i++) {
-                    isFingerMoveUp[i] = Input.GetTouch(i).position.y - oldPosition[i].y;
+                    fingerDeltaY[i] = Input.GetTouch(i).position.y - oldPosition[i].y;
                 }
-                if (isFingerMoveUp[0] < 0 && isFingerMoveUp[1] < 0 && isFingerMoveUp[2] < 0 && isFingerMoveUp[3] < 0 && isFingerMoveUp[4] < 0) {
+                if (fingerDeltaY[0] < 0 && fingerDeltaY[1] < 0 && fingerDeltaY[2] < 0 && fingerDeltaY[3] < 0 && fingerDeltaY[4] < 0) {
                     BelviNia.Tools.TJConsole.Instance.OpenConsole();
                 }
             }

@@ -9,7 +9,7 @@ namespace BelviNia.Tools
     public class CallbackInfo : IEnumerable
     {
         private Hashtable callbacks = new Hashtable();//没有参数回调
-        private Hashtable callbacks1 = new Hashtable();//带参数回调
+        private Hashtable paramCallbacks = new Hashtable();//带参数回调
 
         public IEnumerator GetEnumerator() => callbacks.GetEnumerator();
 
@@ -62,12 +62,12 @@ namespace BelviNia.Tools
                 key = string.Empty;
             }
 
-            return callbacks1[key] as System.Action<T>;
+            return paramCallbacks[key] as System.Action<T>;
         }
 
         public void Set<T>(object key, System.Action<T> value)
         {
-            callbacks1[key ?? string.Empty] = value;
+            paramCallbacks[key ?? string.Empty] = value;
         }
 
         public void Add<T>(object key, System.Action<T> value)

@@ -9,8 +9,8 @@ namespace UI
         private static readonly string[] Heads = { "快乐", "勇敢", "迷糊", "飞天", "无敌", "闪电", "铁甲", "胖胖" };
         private static readonly string[] Tails = { "机器人", "地鼠", "小熊", "土豆", "螺丝", "齿轮", "兔子", "雪球" };
 
-        // count distinct names, taken from index n of a freshly shuffled pool of all combinations.
-        public static string[] GetName(int count, int n)
+        // count distinct names, taken from index start of a freshly shuffled pool of all combinations.
+        public static string[] GetName(int count, int start)
         {
             var pool = new List<string>();
             foreach (var head in Heads)
@@ -25,7 +25,7 @@ namespace UI
                 int j = Random.Range(0, i + 1);
                 (pool[i], pool[j]) = (pool[j], pool[i]);
             }
-            return pool.GetRange(n, count).ToArray();
+            return pool.GetRange(start, count).ToArray();
         }
     }
 }

@@ -17,9 +17,9 @@ public class Order : MonoBehaviour
 
     public Vector3 StarPos => transform.localPosition;
 
-    public void SetOrder(int n, Color color)
+    public void SetOrder(int order, Color color)
     {
-        orderText.text = n.ToString();
+        orderText.text = order.ToString();
         orderText.color = color;
     }
 

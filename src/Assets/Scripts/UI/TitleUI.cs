@@ -95,7 +95,7 @@ public class TitleUI : BelviNia.TJIOS.MonoSingleton<TitleUI>
 
             hasNewSkinIcon.SetActive(SkinUI.Instance.HasUnusedSkin);
 
-            var fg = Player.LifeCount > 0;
+            var hasLife = Player.LifeCount > 0;
             Player.StateFresh();
 
             if (TJApp.channel == "huawei" || TJApp.channel == "samsung")
@@ -128,8 +128,8 @@ public class TitleUI : BelviNia.TJIOS.MonoSingleton<TitleUI>
                 buyJSQBtn.SetActive(false);
             }
 
-            ExtendLifeViewer.SetActive(fg);
-            if (fg)
+            ExtendLifeViewer.SetActive(hasLife);
+            if (hasLife)
             {
                 var top = ExtendLifeViewer.transform.position;
                 ExtendLifeViewer.transform.position = top + Vector3.up * 1f;

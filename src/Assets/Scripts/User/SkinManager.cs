@@ -54,8 +54,8 @@ namespace HyperCasual.User
             {
                 return fallback;
             }
-            var c = PlayerPrefs.GetString("SelectedColor").Split(';');
-            return new Color(F(c[0]), F(c[1]), F(c[2]), F(c[3]));
+            var rgba = PlayerPrefs.GetString("SelectedColor").Split(';');
+            return new Color(ToFloat(rgba[0]), ToFloat(rgba[1]), ToFloat(rgba[2]), ToFloat(rgba[3]));
         }
 
         public void ChangeSkin(Model model, Color color)
@@ -74,19 +74,19 @@ namespace HyperCasual.User
         public void SelectSkin(Skin skin, Color color)
         {
             PlayerPrefs.SetString("SelectedSkin_" + skin.Group, skin.Name);
-            PlayerPrefs.SetString("SelectedColor", string.Join(";", S(color.r), S(color.g), S(color.b), S(color.a)));
+            PlayerPrefs.SetString("SelectedColor", string.Join(";", ToText(color.r), ToText(color.g), ToText(color.b), ToText(color.a)));
             PlayerPrefs.SetInt("SkinSeen_" + skin.Group + "_" + skin.Name, 1);
             PlayerPrefs.Save();
         }
 
-        private static float F(string s)
+        private static float ToFloat(string text)
         {
-            return float.Parse(s, CultureInfo.InvariantCulture);
+            return float.Parse(text, CultureInfo.InvariantCulture);
         }
 
-        private static string S(float f)
+        private static string ToText(float value)
         {
-            return f.ToString("R", CultureInfo.InvariantCulture);
+            return value.ToString("R", CultureInfo.InvariantCulture);
         }
     }
 
