@@ -13,9 +13,8 @@ public class ConfigUtil {
             return null;
         }
 
-        string conf = null;
         StreamReader r = File.OpenText(configPath);
-        conf = r.ReadToEnd().Trim();
+        string conf = r.ReadToEnd().Trim();
         r.Close();
 
         return conf;

@@ -295,7 +295,6 @@ public class TJSDKBase : BelviNia.Tools.TJMonoLogger {
     private void InitShare() {
         string UMengKey = GetFieldValue ("UMENG_APPKEY");
         string WeixinKey = GetFieldValue ("WeixinKey");
-        WeixinKey = GetFieldValue ("WeixinKey");
         string WeixinSecret = GetFieldValue ("WeixinSecret");
         string QqKey = GetFieldValue ("QqKey");
         string QqSecret = GetFieldValue ("QqSecret");

@@ -57,12 +57,6 @@ public class RateUI : MonoBehaviour
 
     public void Rate()
     {
-        var ch = TJApp.channel;
-        if (TJApp.channel == "jinliyouxi")
-        {
-            ch = "jinli";
-        }
-
         hasRate = true;
 
         PlayerPrefs.SetInt("HasRate", 1);

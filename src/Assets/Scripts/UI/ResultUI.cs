@@ -146,13 +146,13 @@ public class ResultUI : MonoBehaviour
                 extraAd = false,
                 cbi =
                 {
-                    { VELMENEX.DevKit.EventType.发放奖励, new Action(() => {
+                    { VELMENEX.DevKit.EventType.发放奖励, () => {
                         StateManager.Instance.ShiftTo(StateManager.RouletteUI);
                         ScoreManager.Instance.AddExtExp(2);
-                    }) },
-                    { VELMENEX.DevKit.EventType.不发奖励, new Action(() => {
+                    } },
+                    { VELMENEX.DevKit.EventType.不发奖励, () => {
                         TJSDKBase.Instance.ShowToast("广告展示失败");
-                    }) }
+                    } }
                 }
             });
         });

@@ -122,15 +122,15 @@ public class TitleSkin : SkinUI
 
         foreach (var skin in CharacterSkinGroup.Skins)
         {
-            if (((SkinData)(skin.Obj)).SkinPrefab == null)
+            if (skin.Obj.SkinPrefab == null)
             {
                 continue;
             }
             skinDataList.Add(new SkinUI.SkinUIData
             {
-                achievement = (AchievementWrapper)skin.Achievement != null ? ((AchievementWrapper)skin.Achievement).NewAchievement : null,
+                achievement = skin.Achievement != null ? skin.Achievement.NewAchievement : null,
                 skin = skin,
-                skinData = skin.Obj as SkinData,
+                skinData = skin.Obj,
                 color = SkinManager.Instance.GetColorByIndex(j),
             });
             j++;
@@ -161,17 +161,16 @@ public class TitleSkin : SkinUI
             colorSelectBtnArr[i].onClick.AddListener(() => ChangeColor(color));
         }
 
-        TJCfg.WaitForData(new Action(() =>
+        TJCfg.WaitForData(() =>
         {
             for (int i = 0; i < colorSelectBtnArr.Length; i++)
             {
                 Boolean isUnlock = PlayerPrefs.GetString("UnlockColor_" + currentIndex + "_" + i, bool.FalseString).Equals(bool.TrueString);
                 colorSelectBtnArr[i].transform.Find("Lock").gameObject.SetActive(TJCfg.adOpen && !isUnlock);
             }
-        }));
+        });
 
-        Color colorbase = (skinDataList[currentIndex]
-            ).color;
+        Color colorbase = skinDataList[currentIndex].color;
         selectedColor = skinDataList[currentIndex].color = SkinManager.Instance.GetSelectedColor(colorbase);
     }
 
@@ -208,9 +207,7 @@ public class TitleSkin : SkinUI
         }
 
         ColorSelectorBase.gameObject.SetActive(!lockAchievement && skinUIData.skinData.CanChangeColor);
-        Color color = (skinDataList[currentIndex]
-            ).color;
-        selectedColor = color;
+        selectedColor = skinDataList[currentIndex].color;
     }
 
     void UpdateSkinUIFromStatus()

@@ -271,8 +271,7 @@ public class TitleUI : BelviNia.TJIOS.MonoSingleton<TitleUI>
     {
         // 1minies
         TimeSpan span = new System.TimeSpan(System.DateTime.Now.Ticks - timeTick);
-        double d = span.TotalSeconds;
-        if (d > 60)
+        if (span.TotalSeconds > 60)
         {
             timeTick = System.DateTime.Now.Ticks;
             return true;

@@ -37,8 +37,7 @@ namespace BelviNia.TJAndroid.Tools {
     	/// </summary>
     	/// <returns>The language.</returns>
     	public string GetLanguage() {
-    		string language = null;
-    		language = jo.Call<string>("getLanguage");
+    		string language = jo.Call<string>("getLanguage");
     		TJLog("获取语言：" + language);
     		return language;
     	}
