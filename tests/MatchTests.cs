@@ -19,7 +19,7 @@ public class MatchTests
         return s;
     }
 
-    [Fact] // job 11
+    [Fact]
     public void MatchGoesThroughStatesAndFallsPlacePlayers()
     {
         var s = Common.Start("--ads", "off");
@@ -37,7 +37,7 @@ public class MatchTests
         Assert.Equal(3, s.Get<ScoreManager>().playerOrder);
     }
 
-    [Fact] // job 12
+    [Fact]
     public void ResultScreenShowsPlacesHeaderKillsStarsAndButtons()
     {
         var s = Lose(out var r);
@@ -56,7 +56,7 @@ public class MatchTests
         Common.Lacks(a, "RewardRouletteButton");
     }
 
-    [Fact] // job 13
+    [Fact]
     public void RouletteDoublesExpThroughAd()
     {
         var s = Lose(out _);
@@ -67,7 +67,7 @@ public class MatchTests
         Assert.Equal(8, s.Get<ScoreManager>().Exp);
     }
 
-    [Fact] // job 14, and rivals go when the result ends
+    [Fact] // rivals go when the result ends
     public void ContinueBackToTitleWithInterstitial()
     {
         var s = Lose(out _);
@@ -77,7 +77,7 @@ public class MatchTests
         Assert.Empty(Rivals());
     }
 
-    [Fact] // job 15
+    [Fact]
     public void RatePromptEveryThirdResult()
     {
         var count = typeof(RateUI).GetField("levelCount", BindingFlags.NonPublic | BindingFlags.Static);

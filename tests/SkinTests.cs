@@ -3,7 +3,7 @@ using Xunit;
 
 public class SkinTests
 {
-    [Fact] // job 9
+    [Fact]
     public void BrowseStaysInBoundsAndShowsMarksGaugeAndColours()
     {
         var s = Common.Start();
@@ -28,7 +28,7 @@ public class SkinTests
         Assert.False(Common.On(s, "ColorSelectorBase"));
     }
 
-    [Fact] // job 10
+    [Fact]
     public void ColourUnlocksByAdForGoodAndGoesToTheMatch()
     {
         string p = Common.NewPrefs();

@@ -7,7 +7,7 @@ public class TitleTests
     static string State => StateManager.Instance.Current.Name;
     const string Banner = "横幅广告展示 标题", Ad = "激励视频广告播放", Back = "send StateManager ShiftTo Back";
 
-    [Fact] // job 1
+    [Fact]
     public void TitleOpens()
     {
         var s = Start();
@@ -20,7 +20,7 @@ public class TitleTests
         Has(s.Run("wait 0.2"), Banner);
     }
 
-    [Fact] // job 2
+    [Fact]
     public void ChangeName()
     {
         var s = Start();
@@ -28,7 +28,7 @@ public class TitleTests
         Assert.Equal("Bob", Name(s));
     }
 
-    [Fact] // job 3
+    [Fact]
     public void RandomName()
     {
         var s = Start();
@@ -38,7 +38,7 @@ public class TitleTests
         Has(s.Run("show"), "PlayerNameField: \"" + Name(s) + "\"");
     }
 
-    [Fact] // job 4
+    [Fact]
     public void SoundSwitch()
     {
         var s = Start();
@@ -47,7 +47,7 @@ public class TitleTests
         Has(Do(s, "click SoundButton", "show"), "SoundButton[soundOn]");
     }
 
-    [Fact] // job 5: no lives, ads open: panel, ad gives a life, match after 2 s
+    [Fact] // no lives, ads open: panel, ad gives a life, match after 2 s
     public void StartWithAd()
     {
         var s = Start();
@@ -61,7 +61,7 @@ public class TitleTests
         Assert.Equal("Matching", State);
     }
 
-    [Fact] // job 6: unpaid gives nothing; a recorded purchase gives +5 on huawei's query, once
+    [Fact] // unpaid gives nothing; a recorded purchase gives +5 on huawei's query, once
     public void BuyLife()
     {
         var p = new VELMENEX.IAP.Param();
@@ -78,7 +78,7 @@ public class TitleTests
         finally { VELMENEX.IAP.Api.Consume(p); }
     }
 
-    [Fact] // job 7
+    [Fact]
     public void PreviousReward()
     {
         var s = Start();
@@ -86,7 +86,7 @@ public class TitleTests
         Has(l, Ad); Has(l, "x1"); Has(l, "ExtendLifeViewer"); Lacks(l, "PreviousRewardButton");
     }
 
-    [Fact] // job 8
+    [Fact]
     public void SettingsAndSkin()
     {
         var s = Start();
