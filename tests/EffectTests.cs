@@ -5,19 +5,19 @@ using Xunit;
 
 public class EffectTests
 {
-    [Fact] // 16
+    [Fact]
     public void RestoreButtonIsOffWhileRestoringOnIosOnly()
     {
         var s = Common.Start("--platform", "IPhonePlayer");
-        var b = s.Find("RestoreButton").GetComponent<Button>();
+        var button = s.Find("RestoreButton").GetComponent<Button>();
         s.Run("click RestoreButton");
-        Assert.False(b.interactable);
+        Assert.False(button.interactable);
         s.Run("wait 1.1");
-        Assert.True(b.interactable);
+        Assert.True(button.interactable);
         Common.Lacks(Common.Start().Run("show"), "RestoreButton");
     }
 
-    [Fact] // 17
+    [Fact]
     public void OrderListCellsFitTheGrid()
     {
         var s = Common.Start("--ads", "off");
@@ -26,26 +26,26 @@ public class EffectTests
         s.Run("fall Player");
         s.Run("wait 0.03");
         Common.Has(s.Run("show"), "OrderList: 4 cells (600.00, 60.00)");
-        var g = s.Get<ResizedGridLayoutGroup>();
-        g.constraint = GridLayoutGroup.Constraint.FixedRowCount;
-        g.constraintCount = 2;
-        g.spacing = new Vector2(0, 20);
+        var grid = s.Get<ResizedGridLayoutGroup>();
+        grid.constraint = GridLayoutGroup.Constraint.FixedRowCount;
+        grid.constraintCount = 2;
+        grid.spacing = new Vector2(0, 20);
         s.Run("wait 0.03");
-        Assert.Equal(new Vector2(1900, 190), g.cellSize);
+        Assert.Equal(new Vector2(1900, 190), grid.cellSize);
     }
 
-    [Fact] // 18
+    [Fact]
     public void WedgeIsLaidOutFromItsReward()
     {
         var s = Common.Start();
         s.Get<RoulettePart>().Set(new RouletteUI.RewardData { accumulationProb = 0.25f, probability = 0.25f, baseColor = Color.red, textColor = Color.blue, text = "x2" });
-        var b = s.Find("Wedge/Base").GetComponent<Image>();
-        var m = s.Find("Wedge/message").GetComponent<Text>();
-        Assert.Equal((0.25f, -90f, Color.red), (b.fillAmount, b.transform.localRotation.eulerAngles.z, b.color));
-        Assert.Equal(("x2", -45f, Color.blue), (m.text, m.transform.localRotation.eulerAngles.z, m.color));
+        var wedgeBase = s.Find("Wedge/Base").GetComponent<Image>();
+        var message = s.Find("Wedge/message").GetComponent<Text>();
+        Assert.Equal((0.25f, -90f, Color.red), (wedgeBase.fillAmount, wedgeBase.transform.localRotation.eulerAngles.z, wedgeBase.color));
+        Assert.Equal(("x2", -45f, Color.blue), (message.text, message.transform.localRotation.eulerAngles.z, message.color));
     }
 
-    [Fact] // 19
+    [Fact]
     public void RescueArmDropsAndLeaves()
     {
         var s = Common.Start();
@@ -60,45 +60,45 @@ public class EffectTests
         Assert.Equal((false, 15f), (arm.gameObject.activeSelf, arm.localPosition.y));
     }
 
-    [Fact] // 20
+    [Fact]
     public void TrailFollowsThenGoesBackToThePool()
     {
         var s = Common.Start("--ads", "off");
-        var t = s.Get<TrailForPool>();
+        var trail = s.Get<TrailForPool>();
         Transform player = s.Find("Player").transform;
-        var pool = new ComponentPool<TrailForPool>(t, null);
-        t.Init(5f, player, pool);
+        var pool = new ComponentPool<TrailForPool>(trail, null);
+        trail.Init(5f, player, pool);
         player.position = new Vector3(3, 1, 0);
         s.Run("wait 0.03");
-        Assert.Equal(new Vector3(3, 1, 0), t.transform.position);
+        Assert.Equal(new Vector3(3, 1, 0), trail.transform.position);
         s.Run("send Trail CastOffTrail 1");
         s.Run("wait 1.1");
-        Assert.False(t.gameObject.activeSelf);
-        t.time = 1; // in the pool: a match leaves it alone
+        Assert.False(trail.gameObject.activeSelf);
+        trail.time = 1; // in the pool: a match leaves it alone
         s.Run("click StartButton");
         s.Run("wait 5");
-        Assert.Equal(1f, t.time);
+        Assert.Equal(1f, trail.time);
         s.Run("fall Player");
         s.Run("wait 3");
         s.Run("click ContinueButton");
         pool.Get().Init(1f, player, pool);
         s.Run("click StartButton");
         s.Run("wait 5");
-        Assert.Equal(5f, t.time);
+        Assert.Equal(5f, trail.time);
         s.Run("fall Player");
         s.Run("wait 3");
         s.Run("click ContinueButton");
-        Assert.Equal((0f, false), (t.time, t.gameObject.activeSelf));
+        Assert.Equal((0f, false), (trail.time, trail.gameObject.activeSelf));
     }
 
-    [Fact] // 21
+    [Fact]
     public void FingerDrawsAFigureEight()
     {
         var s = Common.Start();
         s.Run("wait 1");
         float t = Time.frameCount * 0.01f, x = Mathf.Sin(t);
-        Vector3 p = s.Find("Tutorial/Finger").transform.localPosition;
-        Assert.Equal(x * Mathf.Abs(x) * 180, p.x, 0.01f);
-        Assert.Equal(Mathf.Sin(2 * t) * 80, p.y, 0.01f);
+        Vector3 finger = s.Find("Tutorial/Finger").transform.localPosition;
+        Assert.Equal(x * Mathf.Abs(x) * 180, finger.x, 0.01f);
+        Assert.Equal(Mathf.Sin(2 * t) * 80, finger.y, 0.01f);
     }
 }

@@ -7,11 +7,11 @@ public class SkinTests
     public void BrowseStaysInBoundsAndShowsMarksGaugeAndColours()
     {
         var s = Common.Start();
-        var k = s.Get<TitleSkin>();
+        var titleSkin = s.Get<TitleSkin>();
         Assert.True(Common.On(s, "newSkin"));
         Assert.False(Common.On(s, "LeftButton"));
         s.Take();
-        k.LeftBtnClick();
+        titleSkin.LeftBtnClick();
         Common.Lacks(s.Take(), "State:");
         s.Run("click RightButton");
         Assert.False(Common.On(s, "newSkin"));
@@ -21,7 +21,7 @@ public class SkinTests
         s.Run("click RightButton");
         Assert.False(Common.On(s, "RightButton"));
         Assert.True(Common.On(s, "LeftButton"));
-        k.RightBtnClick();
+        titleSkin.RightBtnClick();
         Common.Lacks(s.Take(), "State:");
         Common.Has(s.Run("show"), "achievementGauge: 累计获得300经验 | 0/300");
         Assert.True(Common.On(s, "notGetSkin"));
@@ -31,11 +31,11 @@ public class SkinTests
     [Fact]
     public void ColourUnlocksByAdForGoodAndGoesToTheMatch()
     {
-        string p = Common.NewPrefs();
-        var s = new Session("--prefs", p);
-        var m = SkinManager.Instance;
+        string prefs = Common.NewPrefs();
+        var s = new Session("--prefs", prefs);
+        var skins = SkinManager.Instance;
         Common.Lacks(s.Run("click ColorSelectorBase/1"), "激励视频");
-        Assert.Equal(m.Colors[1], m.GetSelectedColor(default));
+        Assert.Equal(skins.Colors[1], skins.GetSelectedColor(default));
         s.Run("click RightButton");
         Assert.True(Common.On(s, "ColorSelectorBase/2/Lock"));
         Common.Has(s.Run("click ColorSelectorBase/2"), "激励视频广告播放");
@@ -43,17 +43,17 @@ public class SkinTests
         s.Run("click StartButton");
         s.Run("click SkipButton");
         Assert.Equal("Matching", StateManager.Instance.Current.Name);
-        Assert.Equal("Skin Ring(Clone)", m.CurrentModel.name);
-        Assert.Equal(m.Colors[2], m.CurrentModel.Color);
-        s = new Session("--prefs", p);
+        Assert.Equal("Skin Ring(Clone)", skins.CurrentModel.name);
+        Assert.Equal(skins.Colors[2], skins.CurrentModel.Color);
+        s = new Session("--prefs", prefs);
         Assert.False(Common.On(s, "ColorSelectorBase/2/Lock"));
         Assert.True(Common.On(s, "ColorSelectorBase/3/Lock"));
         s.Run("click StartButton");
         s.Run("click SkipButton");
-        Assert.Equal(m.Colors[2], m.CurrentModel.Color);
+        Assert.Equal(skins.Colors[2], skins.CurrentModel.Color);
         s = Common.Start("--ads", "off");
         Common.Lacks(s.Run("show"), "Lock");
         Common.Lacks(s.Run("click ColorSelectorBase/3"), "激励视频");
-        Assert.Equal(m.Colors[3], m.GetSelectedColor(default));
+        Assert.Equal(skins.Colors[3], skins.GetSelectedColor(default));
     }
 }

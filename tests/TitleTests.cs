@@ -11,11 +11,11 @@ public class TitleTests
     public void TitleOpens()
     {
         var s = Start();
-        var l = s.Run("show");
+        var lines = s.Run("show");
         Assert.Matches(@"^玩家 \d{4,5}$", Name(s));
-        Has(l, "(" + Name(s) + ")"); Has(l, "lifeCountText: x0"); Has(l, "SoundButton[soundOn]");
-        Has(l, "TitleImage: image " + VELMENEX.APP.Api.productName);
-        Lacks(l, "ExtendLifeViewer"); Lacks(l, "BuyLifeButton");
+        Has(lines, "(" + Name(s) + ")"); Has(lines, "lifeCountText: x0"); Has(lines, "SoundButton[soundOn]");
+        Has(lines, "TitleImage: image " + VELMENEX.APP.Api.productName);
+        Lacks(lines, "ExtendLifeViewer"); Lacks(lines, "BuyLifeButton");
         Lacks(s.Run("wait 0.9"), Banner);
         Has(s.Run("wait 0.2"), Banner);
     }
@@ -53,8 +53,8 @@ public class TitleTests
         var s = Start();
         Has(Do(s, "click StartButton", "show"), "AddLifePanel");
         Assert.Equal("Title", State);
-        var l = Do(s, "click WatchAdButton", "show");
-        Has(l, Ad); Has(l, "x1"); Lacks(l, "AddLifePanel");
+        var lines = Do(s, "click WatchAdButton", "show");
+        Has(lines, Ad); Has(lines, "x1"); Lacks(lines, "AddLifePanel");
         s.Run("wait 1.9");
         Assert.Equal("Title", State);
         s.Run("wait 0.2");
@@ -64,26 +64,26 @@ public class TitleTests
     [Fact] // unpaid gives nothing; a recorded purchase gives +5 on huawei's query, once
     public void BuyLife()
     {
-        var p = new VELMENEX.IAP.Param();
-        p.product.name = "购买救生圈";
-        VELMENEX.IAP.Api.RecordPurchaseForTest(p);
+        var purchase = new VELMENEX.IAP.Param();
+        purchase.product.name = "购买救生圈";
+        VELMENEX.IAP.Api.RecordPurchaseForTest(purchase);
         try
         {
             var s = Start("--channel", "huawei");
             Has(s.Run("show"), "x5");
-            var l = Do(s, "click BuyLifeButton", "show");
-            Has(l, "支付未完成"); Has(l, "x5");
+            var lines = Do(s, "click BuyLifeButton", "show");
+            Has(lines, "支付未完成"); Has(lines, "x5");
             Has(Do(s, Back, "show"), "x5");
         }
-        finally { VELMENEX.IAP.Api.Consume(p); }
+        finally { VELMENEX.IAP.Api.Consume(purchase); }
     }
 
     [Fact]
     public void PreviousReward()
     {
         var s = Start();
-        var l = Do(s, "click PreviousRewardButton", "show");
-        Has(l, Ad); Has(l, "x1"); Has(l, "ExtendLifeViewer"); Lacks(l, "PreviousRewardButton");
+        var lines = Do(s, "click PreviousRewardButton", "show");
+        Has(lines, Ad); Has(lines, "x1"); Has(lines, "ExtendLifeViewer"); Lacks(lines, "PreviousRewardButton");
     }
 
     [Fact]
@@ -102,8 +102,8 @@ public class TitleTests
         string prefs = NewPrefs();
         Do(new Session("--prefs", prefs), "type PlayerNameField Bob", "click PreviousRewardButton", "click SoundButton");
         var s = new Session("--prefs", prefs);
-        var l = s.Run("show");
-        Has(l, "(Bob)"); Has(l, "x1"); Has(l, "SoundButton[soundOff]"); Has(l, "ExtendLifeViewer");
+        var lines = s.Run("show");
+        Has(lines, "(Bob)"); Has(lines, "x1"); Has(lines, "SoundButton[soundOff]"); Has(lines, "ExtendLifeViewer");
         Has(s.Run("click StartButton"), "State: Matching");
     }
 
@@ -125,8 +125,8 @@ public class TitleTests
         var s = Start();
         Has(s.Run("wait 1.1"), Banner);
         Lacks(Do(s, Back, "wait 1.1"), Banner);
-        var l = Do(Start("--channel", "samsung"), "show", "wait 1.1");
-        Has(l, "BuyLifeButton"); Lacks(l, Banner);
+        var lines = Do(Start("--channel", "samsung"), "show", "wait 1.1");
+        Has(lines, "BuyLifeButton"); Lacks(lines, Banner);
         Lacks(Start("--channel", "huawei", "--ads", "off").Run("wait 1.1"), Banner);
         Has(Start("--channel", "huawei").Run("wait 1.1"), Banner);
     }
