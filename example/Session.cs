@@ -265,11 +265,11 @@ public class Session
     bool Fall(string[] names)
     {
         var all = Scene().Select(g => g.GetComponent<BallHolderController>()).Where(b => b != null);
-        var p = names.Select(n => all.FirstOrDefault(b => b.PlayerName == n.Trim() || b.name == n.Trim())).ToList();
-        if (p.Contains(null))
-            return Say("no player " + names[p.IndexOf(null)]);
-        p[0].lastBlowPlayer = p.Count > 1 ? p[1] : null;
-        p[0].Fall();
+        var players = names.Select(n => all.FirstOrDefault(b => b.PlayerName == n.Trim() || b.name == n.Trim())).ToList();
+        if (players.Contains(null))
+            return Say("no player " + names[players.IndexOf(null)]);
+        players[0].lastBlowPlayer = players.Count > 1 ? players[1] : null;
+        players[0].Fall();
         return true;
     }
 
